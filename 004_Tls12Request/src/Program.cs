@@ -1,4 +1,3 @@
-using Renretec.Net.Common;
 using Renretec.Net.Web;
 using Obremex.CommonLib.Util;
 using System;
