@@ -23,7 +23,6 @@ using Obremex.CommonLib.IO;
 using Obremex.CommonLib.UI.WinForm;
 using Obremex.CommonLib.Util;
 using Obremex.CommonLib.Hardware;
-using Obremex.CommonLib.Model;
 using Obremex.CommonLib.Image;
 using Obremex.CommonLib.MultiMedia;
 using Obremex.Framework.UI.WinForm;

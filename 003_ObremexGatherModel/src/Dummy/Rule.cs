@@ -8,7 +8,7 @@ namespace Obremex.Gather.Model.Dummy
     [Serializable]
     public class Rule
     {
-        public string Id { get; set; }
+        public int Id { get; set; }
         public string Number { get; set; }
         public string Caption { get; set; }
         /// <summary>

@@ -47,6 +47,7 @@ namespace Obremex.CommonLib.App
         public static string OfficalDomain
         {
             get { return config.getStringValue("OfficalDomain", "localhost"); }
+            set { config.setValue("OfficalDomain", value, false); }
         }
 
         public static string OfficalWebsite
