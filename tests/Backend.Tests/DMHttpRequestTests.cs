@@ -104,6 +104,8 @@ namespace Backend.Tests
         {
             Thread t = new Thread(() =>
             {
+                try
+                {
                 while (true)
                 using (TcpClient c = listener.AcceptTcpClient())
                 {
@@ -113,6 +115,10 @@ namespace Backend.Tests
                     byte[] body = Encoding.UTF8.GetBytes("proxy:" + first);
                     byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nConnection: close\r\nContent-Length: " + body.Length + "\r\n\r\n");
                     c.GetStream().Write(head.Concat(body).ToArray(), 0, head.Length + body.Length);
+                }
+                }
+                catch (SocketException)
+                {
                 }
             }) { IsBackground = true };
             t.Start();
