@@ -134,7 +134,7 @@ namespace Backend.Tests
     }
 
     /// <summary>
-    /// Test pages: /gallery (3 albums of 2 images), /big (7 albums), /links (2 links), /img/N.png; anything else is 404.
+    /// Test pages: /gallery (3 albums of 2 images), /big (7 albums), /links (2 links), /mixed (one album: a file, a missing one, a file), /img/N.png; anything else is 404.
     /// </summary>
     public static class Pages
     {
@@ -155,6 +155,8 @@ namespace Backend.Tests
                 LocalServer.Write(ctx, Html("Gallery", Album(1, "img/1.png", "/img/2.png") + Album(2, "img/3.png", "img/4.png") + Album(3, "img/5.png", "img/6.png")));
             else if (path == "/big")
                 LocalServer.Write(ctx, Html("Big", string.Concat(Enumerable.Range(1, 7).Select(i => Album(i, "img/" + i + ".png")))));
+            else if (path == "/mixed")
+                LocalServer.Write(ctx, Html("Mixed", Album(1, "img/1.png", "missing.png", "img/2.png")));
             else if (path == "/links")
                 LocalServer.Write(ctx, Html("Links", "<a href=\"http://a.example/1\">First</a> <a class=\"x\" href=\"/b\">Second</a>"));
             else if (path.StartsWith("/img/"))

@@ -48,7 +48,8 @@ namespace Backend.Tests
         {
             using (LocalServer server = new LocalServer(Pages.Serve))
             {
-                string folder = Ui.NewFolder();
+                string folder = Path.Combine(Ui.NewFolder(), "new");
+                Global.config.setValue("ResourceSaveFolder", folder, false);
                 Global.config.setValue("IsDownloadAll", "0", false);
                 Ui.WithWindow(form =>
                 {
