@@ -17,11 +17,14 @@ namespace Backend.Tests
         private readonly HttpListener listener = new HttpListener();
         public readonly string Url;
 
-        public LocalServer(Action<HttpListenerContext> handler)
+        /// <summary>
+        /// With anyHost, it answers requests for any host name, as a proxy is asked.
+        /// </summary>
+        public LocalServer(Action<HttpListenerContext> handler, bool anyHost = false)
         {
             int port = FreePort();
             Url = "http://127.0.0.1:" + port + "/";
-            listener.Prefixes.Add(Url);
+            listener.Prefixes.Add(anyHost ? "http://*:" + port + "/" : Url);
             listener.Start();
             new Thread(() =>
             {

@@ -84,10 +84,33 @@ namespace Backend.Tests
                 }
                 finally
                 {
-                    form.Close();
+                    if (!form.IsDisposed)
+                        form.Close();
                     timer.Stop();
                 }
             });
+        }
+
+        /// <summary>
+        /// Calls one of the window's own handlers, as its control would.
+        /// </summary>
+        public static object Call(MultiTaskForm form, string method, params object[] args)
+        {
+            return typeof(MultiTaskForm).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, args);
+        }
+
+        public static T Find<T>(Form f, string name) where T : Control
+        {
+            return (T)f.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// The text of a message box (Mono keeps it in a field of its form).
+        /// </summary>
+        public static string MessageText(Form f)
+        {
+            var field = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            return field == null ? "" : (string)field.GetValue(f);
         }
 
         public static void Yes(Form f)
@@ -95,9 +118,17 @@ namespace Backend.Tests
             f.DialogResult = DialogResult.Yes;
         }
 
-        public static void Click(Form f, string button)
+        /// <summary>
+        /// Clicks after the answering tick has returned, so that a message box the click opens is answered too.
+        /// </summary>
+        public static void Click(Form f, string button, Action after = null)
         {
-            ((Button)f.Controls.Find(button, true)[0]).PerformClick();
+            f.BeginInvoke((Action)(() =>
+            {
+                Find<Button>(f, button).PerformClick();
+                if (after != null)
+                    after();
+            }));
         }
 
         public static void WaitFor(Func<bool> condition, int seconds = 30)
