@@ -30,6 +30,8 @@ namespace Backend.Tests
             {
                 Ui.NewFolder();
                 List<string> asked = new List<string>();
+                try
+                {
                 Ui.WithWindow(form =>
                 {
                     Menu(form, "tsmiSetting").PerformClick();
@@ -63,8 +65,13 @@ namespace Backend.Tests
                         f.DialogResult = DialogResult.No;
                     }
                 });
-                Global.config.setValue("MinisizeAsHide", "0", false);
-                Global.config.setValue("ShowFailReason", "0", false);
+                }
+                finally
+                {
+                    Global.config.setValue("MinisizeAsHide", "0", false);
+                    Global.config.setValue("ShowFailReason", "0", false);
+                }
+
             }
         }
 
@@ -208,6 +215,7 @@ namespace Backend.Tests
                     Ui.WithWindow(form =>
                     {
                         ((Button)form.c("btnFeedback")).PerformClick();
+                        ((ComboBox)form.c("cbxTemplate")).SelectedValue = "images";
                         Ui.Call(form, "remove_template");
                     }, f =>
                     {
