@@ -1,8 +1,6 @@
 using System;
-using System.Net.Sockets;
 using System.Reflection;
-using System.IO;
-using System.Text;
+using Obremex.Download.Core;
 using System.Threading;
 using Xunit;
 
@@ -10,21 +8,6 @@ namespace Backend.Tests
 {
     public class Tls12RequestTests
     {
-        public static string Send(string data)
-        {
-            using (TcpClient client = new TcpClient("127.0.0.1", 54321))
-            {
-                NetworkStream stream = client.GetStream();
-                byte[] bytes = Encoding.UTF8.GetBytes(data);
-                stream.Write(bytes, 0, bytes.Length);
-                if (data == "exit")
-                    return "";
-                MemoryStream ms = new MemoryStream();
-                stream.CopyTo(ms);
-                return Encoding.UTF8.GetString(ms.ToArray());
-            }
-        }
-
         [Fact]
         public void ServesEachClientThenExits()
         {
@@ -35,10 +18,12 @@ namespace Backend.Tests
                 service.Start();
                 Thread.Sleep(500);
 
-                Assert.Equal("page k=v", Send("<url>" + server.Url + "a</url><charset>utf-8</charset><cookie>k=v</cookie>ppdrequest.data.transfer.over"));
-                Assert.Equal("", Send("<charset>utf-8</charset>ppdrequest.data.transfer.over"));
-                Assert.Equal("page ", Send("<url>" + server.Url + "b</url><charset>utf-8</charset>ppdrequest.data.transfer.over"));
-                Assert.Equal("", Send("exit"));
+                // The window's client speaks the protocol: <url>, <charset>, <cookie>, then the end marker.
+                RequestHelper client = RequestHelper.Instance;
+                Assert.Equal("page k=v", client.request(server.Url + "a", "utf-8", "k=v"));
+                Assert.Equal("", client.request("", "utf-8", ""));
+                Assert.Equal("page ", client.request(server.Url + "b", "utf-8", ""));
+                client.close();
                 Assert.True(service.Join(5000));
             }
         }

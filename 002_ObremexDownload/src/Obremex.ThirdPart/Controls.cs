@@ -96,11 +96,6 @@ namespace Obremex.ThirdPart.WinForm.Control
 
         public DataGridViewGroupCell GroupParent { get; private set; }
 
-        public int ChildCount
-        {
-            get { return children.Count; }
-        }
-
         public void AddChildCell(string key, DataGridViewGroupCell cell)
         {
             if (cell == null || children.ContainsKey(key))
