@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Obremex.CommonLib.App;
@@ -106,7 +105,7 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void LinksBecomeDataRowsThatExportAndClear()
+        public void LinksBecomeDataRowsThatExportAndClearAndEnterTheHistory()
         {
             using (LocalServer server = new LocalServer(Pages.Serve))
             {
@@ -121,27 +120,14 @@ namespace Backend.Tests
                     Assert.Equal(csv, Global.Tip);
                     Assert.Equal(new[] { "\"Text\",\"Href\"", "\"First\",\"http://a.example/1\"", "\"Second\",\"/b\"" }, File.ReadAllLines(csv));
 
+                    Ui.Call(form, "load_request_history");
+                    Assert.Equal(server.Url + "links", Combo(form, "cbxUrl").Items[0]);
+                    Ui.Call(form, "load_save_history");
+                    Assert.Equal(folder, Combo(form, "cbxSaveFolder").Items[0]);
+
                     ((Button)form.c("btnClear")).PerformClick();
                     Assert.Empty(GatherManager.Instance.GetAllSites());
                     Assert.Equal(0, ((DataGridView)form.c("dgvTask")).RowCount);
-                });
-            }
-        }
-
-        [Fact]
-        public void DropDownsOfferTheHistory()
-        {
-            using (LocalServer server = new LocalServer(Pages.Serve))
-            {
-                string folder = Ui.NewFolder();
-                Ui.WithWindow(form =>
-                {
-                    Start(form, "links", server.Url + "links");
-                    MethodInfo load = typeof(MultiTaskForm).GetMethod("load_request_history", BindingFlags.Instance | BindingFlags.NonPublic);
-                    load.Invoke(form, null);
-                    Assert.Equal(server.Url + "links", Combo(form, "cbxUrl").Items[0]);
-                    typeof(MultiTaskForm).GetMethod("load_save_history", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
-                    Assert.Equal(folder, Combo(form, "cbxSaveFolder").Items[0]);
                 });
             }
         }
