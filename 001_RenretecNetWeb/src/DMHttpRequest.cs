@@ -172,7 +172,7 @@ namespace Renretec.Net.Web
                     case "user-agent":
                         _ua = v;
                         break;
-                    case "acceppt":
+                    case "accept":
                         _accept = v;
                         break;
                     case "referer":

@@ -448,6 +448,7 @@ namespace Obremex.Download
                 }
             }
 
+            Global.config.setValue("ResourceSaveFolder", cbxSaveFolder.Text, false);
             if (!GatherManager.Instance.Begin())
             {
                 return;
@@ -462,7 +463,6 @@ namespace Obremex.Download
             tSmartProgressBar1.Value = 0;
             Global.config.setValue("LastInput", cbxUrl.Text, true);
             Global.config.setValue("LastTemplateNumber", cbxTemplate.SelectedValue.ToString(), true);
-            Global.config.setValue("ResourceSaveFolder", cbxSaveFolder.Text, false);
         }
 
         private void btnPause_Click(object sender, EventArgs e)

@@ -27,8 +27,7 @@ namespace Backend.Tests
             site.StartUrl = site.UserArgs = url;
             Manager.ClearSite();
             Manager.AddSite(site);
-            Manager._ExecuteCallbackSelectForm = select;
-            Global.config.setValue("IsDownloadAll", select == null ? "1" : "0", false);
+            Manager._ExecuteCallbackSelectForm = select ?? (s => { s.SelectedSets.AddRange(s.PreviewSets); return true; });
             return site;
         }
 
@@ -115,7 +114,7 @@ namespace Backend.Tests
                 Assert.Equal(GatherStatus.Aborted, Manager.Status);
                 Assert.False(Manager.AbortCauseTrial);
                 Assert.Equal(0, Manager.FinishedCount);
-                Assert.False(Directory.Exists(Path.Combine(folder, "Big")));
+                Assert.Equal(new[] { "Gallery" }, Directory.GetDirectories(folder).Select(Path.GetFileName));
             }
         }
     }

@@ -165,7 +165,7 @@ namespace Backend.Tests
     }
 
     /// <summary>
-    /// Test pages: /gallery (3 albums of 2 images), /big (7 albums), /links (2 links), /mixed (one album: a file, a missing one, a file), /img/N.png; anything else is 404.
+    /// Test pages: /gallery (3 albums of 2 images), /big (7 albums, a name that a file name cannot hold), /links (2 links), /mixed (one album: a file, a missing one, a file), /img/N.png; anything else is 404.
     /// </summary>
     public static class Pages
     {
@@ -185,7 +185,7 @@ namespace Backend.Tests
             if (path == "/gallery")
                 LocalServer.Write(ctx, Html("Gallery", Album(1, "img/1.png", "/img/2.png") + Album(2, "img/3.png", "img/4.png") + Album(3, "img/5.png", "img/6.png")));
             else if (path == "/big")
-                LocalServer.Write(ctx, Html("Big", string.Concat(Enumerable.Range(1, 7).Select(i => Album(i, "img/" + i + ".png")))));
+                LocalServer.Write(ctx, Html("News/Pics: 1", string.Concat(Enumerable.Range(1, 7).Select(i => Album(i, "img/" + i + ".png")))));
             else if (path == "/mixed")
                 LocalServer.Write(ctx, Html("Mixed", Album(1, "img/1.png", "missing.png", "img/2.png")));
             else if (path == "/links")

@@ -74,7 +74,7 @@ namespace Backend.Tests
                     Assert.Equal("试用功能受限，如需采集更多请购买此模板", form.c("lblProgress").Text);
                 });
                 Assert.True(GatherManager.Instance.AbortCauseTrial);
-                Assert.Equal(GatherManager.TrialSetCount, Directory.GetDirectories(Path.Combine(folder, "Big")).Length);
+                Assert.Equal(GatherManager.TrialSetCount, Directory.GetDirectories(Path.Combine(folder, GatherManager.Instance.GetAllSites().Single().Name)).Length);
             }
         }
 
@@ -84,10 +84,12 @@ namespace Backend.Tests
             using (LocalServer server = new LocalServer(Pages.Serve))
             {
                 string folder = Ui.NewFolder();
+                Ui.NewFolder();
                 Global.config.setValue("IsDownloadAll", "1", false);
                 Ui.WithWindow(form =>
                 {
                     Combo(form, "cbxTemplate").SelectedValue = "images";
+                    Combo(form, "cbxSaveFolder").Text = folder;
                     ((Button)form.c("btnBatchAdd")).PerformClick();
                     Assert.Equal(2, GatherManager.Instance.GetAllSites().Count);
                     Ui.Run(form);
@@ -99,8 +101,7 @@ namespace Backend.Tests
                     Ui.Yes(f);
                     f.DialogResult = DialogResult.OK;
                 });
-                Assert.True(Directory.Exists(Path.Combine(folder, "Gallery")));
-                Assert.True(Directory.Exists(Path.Combine(folder, "Big")));
+                Assert.Equal(2, Directory.GetDirectories(folder).Length);
             }
         }
 

@@ -221,7 +221,7 @@ namespace Obremex.Download.Core
             RegexPattern namePattern = rule.getPatternFromCache("SiteName", "", "");
             if (namePattern != null)
             {
-                site.Name = namePattern.Match(namePattern.getRangeContent(site.StartUrl, page, page)).FirstOrDefault() ?? "";
+                site.Name = clean(namePattern.Match(namePattern.getRangeContent(site.StartUrl, page, page)).FirstOrDefault() ?? "");
             }
 
             List<string> columns = rule.cacheListRegexPatternDetachValue.Select(p => p.Number).ToList();
@@ -260,11 +260,7 @@ namespace Obremex.Download.Core
             site.Status = SiteStatus.提取中;
             if (site.PreviewSets.Count > 0)
             {
-                if (Global.config.getValue("IsDownloadAll") == "1")
-                {
-                    site.SelectedSets.AddRange(site.PreviewSets);
-                }
-                else if (!select(site))
+                if (!select(site))
                 {
                     finish(site);
                     return true;
