@@ -322,7 +322,7 @@ namespace Obremex.Download.Core
             string folder = Global.config.getValue("ResourceSaveFolder");
             if (!string.IsNullOrEmpty(site.Name) && Global.config.getValue("NoWebSiteName") != "1")
             {
-                folder = Path.Combine(folder, clean(site.Name));
+                folder = Path.Combine(folder, site.Name);
             }
             folder = Path.Combine(folder, clean(set.Name));
             Directory.CreateDirectory(folder);
