@@ -179,6 +179,7 @@ namespace Renretec.Net.Web
                         _refer = v;
                         break;
                     case "contenttype":
+                    case "content-type":
                         _content_type = v;
                         break;
                     default:
@@ -198,8 +199,13 @@ namespace Renretec.Net.Web
             hreq.ReadWriteTimeout = _io_timeout;
             hreq.AllowAutoRedirect = _is_allow_auro_redirect;
             // A non-empty _connection replaces the KeepAlive setting, and _keepalive is then
-            // ignored.
-            if (!string.IsNullOrEmpty(_connection))
+            // ignored. The Connection property refuses keep-alive and close, so those two go
+            // through KeepAlive.
+            if ("close".Equals(_connection, StringComparison.OrdinalIgnoreCase) || "keep-alive".Equals(_connection, StringComparison.OrdinalIgnoreCase))
+            {
+                hreq.KeepAlive = "keep-alive".Equals(_connection, StringComparison.OrdinalIgnoreCase);
+            }
+            else if (!string.IsNullOrEmpty(_connection))
             {
                 hreq.Connection = _connection;
             }

@@ -20,7 +20,7 @@ namespace Backend.Tests
             {
                 case "/echo":
                     string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                    LocalServer.Write(ctx, string.Format("{0}|{1}|{2}|{3}|{4}", ctx.Request.HttpMethod, ctx.Request.Headers["Cookie"], ctx.Request.Headers["X-Token"], ctx.Request.Headers["Accept"], body));
+                    LocalServer.Write(ctx, string.Format("{0}|{1}|{2}|{3}|{4}|{5}", ctx.Request.HttpMethod, ctx.Request.Headers["Cookie"], ctx.Request.Headers["X-Token"], ctx.Request.Headers["Accept"], ctx.Request.ContentType, body));
                     break;
                 case "/gb":
                     LocalServer.Write(ctx, Encoding.GetEncoding("gb2312").GetBytes("中文页面"));
@@ -47,12 +47,13 @@ namespace Backend.Tests
         {
             using (LocalServer server = new LocalServer(Serve))
             {
-                DMHttpRequest request = new DMHttpRequest();
+                DMHttpRequest request = new DMHttpRequest { _connection = "close" };
                 request.SetHeaderValue("X-Token", "t1");
                 request.SetHeaderValue("Accept", "text/html");
-                Assert.Equal("GET|a=1|t1|text/html|", request.getStringData(server.Url + "echo", "utf-8", "a=1"));
+                request.SetHeaderValue("Content-Type", "text/plain");
+                Assert.Equal("GET|a=1|t1|text/html|text/plain|", request.getStringData(server.Url + "echo", "utf-8", "a=1"));
                 Assert.Equal("OK", request.LastestRR.code);
-                Assert.Equal("POST||t1|text/html|名=值", request.postData(server.Url + "echo", "名=值", "utf-8"));
+                Assert.Equal("POST||t1|text/html|text/plain|名=值", request.postData(server.Url + "echo", "名=值", "utf-8"));
                 Assert.Equal("中文页面", request.getStringData(server.Url + "gb", "gb2312"));
                 Assert.Equal("压缩的", request.getStringData(server.Url + "gzip", "utf-8"));
             }
