@@ -29,15 +29,15 @@ namespace Obremex.Gather.Model
             {
                 return param;
             }
-            // The engine is created and given code only on the first call. Every later call reuses
-            // it and runs its "run" function.
+            // The engine is created only on the first call and reused after that. Each call adds
+            // its own pattern's code, which redefines the "run" function that is then called.
             if (this.MSScriptControl == null)
             {
                 this.MSScriptControl = new global::MSScriptControl.ScriptControlClass();
                 this.MSScriptControl.UseSafeSubset = true;
                 this.MSScriptControl.Language = "JavaScript";
-                this.MSScriptControl.AddCode(script);
             }
+            this.MSScriptControl.AddCode(script);
             object[] parameters = new object[] { param };
             // The value is passed as the single argument to the script's "run" function. A null
             // result becomes an empty string.
@@ -58,14 +58,14 @@ namespace Obremex.Gather.Model
                 return input;
             // Each line of the replace list is either "old new" or just "old", which deletes that
             // text. Lines are applied in order, so a later line sees the output of earlier ones. A
-            // line with more than one space is skipped.
+            // line with more than one space, or with nothing before its space, is skipped.
             string[] input_lines = replace.Split('\n');
             foreach (string input_line in input_lines)
             {
                 // Carriage returns are stripped, so lists with CRLF line endings split the same
                 // way as LF ones.
                 string[] bits = input_line.Replace("\r", "").Split(' ');
-                if (bits.Length == 0 || bits.Length > 2)
+                if (bits.Length == 0 || bits.Length > 2 || bits[0] == "")
                 {
                     continue;
                 }
@@ -252,8 +252,8 @@ namespace Obremex.Gather.Model
                     //json格式的字符串
                     try
                     {
-                        // If the content does not parse as JSON or the key is missing, the
-                        // exception is swallowed and this pattern adds no entry.
+                        // If the content does not parse as JSON, the exception is swallowed and
+                        // this pattern adds no entry. Nor does a key that is missing or not an array.
                         JObject jo = JObject.Parse(main_content);
                         if (jo != null)
                         {
@@ -263,9 +263,9 @@ namespace Obremex.Gather.Model
                             // This caps the copied items. For example, detachCount 3 with a
                             // 10-item array keeps the first 3. The default of 9999999 keeps them
                             // all.
-                            int detachCount2 = Math.Min(detachCount, ja.Count);
                             if (ja != null)
                             {
+                                int detachCount2 = Math.Min(detachCount, ja.Count);
                                 int i = 1;
                                 foreach (JToken jt in ja)
                                 {

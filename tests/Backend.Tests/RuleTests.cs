@@ -76,7 +76,7 @@ namespace Backend.Tests
             Rule rule = Load();
             Entity e = rule.detach_value("<b>yes</b><b>no</b> <img src=\"1.jpg\"><img src=\"2.jpg\"><i></i>");
             Assert.Equal(new[] { "ES" }, e.GetValues("Name"));
-            Assert.Equal(new[] { "1.jpg", "2.jpg" }, e.GetValues("Url"));
+            Assert.Equal(new[] { "img/1.jpg", "img/2.jpg" }, e.GetValues("Url"));
             Assert.Equal(new[] { "none" }, e.GetValues("Tag"));
             Assert.Equal("Url,Tag", e.DownloadKey);
 
