@@ -41,6 +41,9 @@ namespace Tls12Request
 
                             NetworkStream NetworkStream = new NetworkStream(clientSocket);
                             string data = "";
+                            // One decoder for the whole request keeps a character whose bytes
+                            // fall across two chunks whole.
+                            Decoder decoder = Encoding.UTF8.GetDecoder();
                             // Reads 1 KB chunks until the text ends with the marker or the peer
                             // closes. The marker stays at the end of data.
                             do
@@ -51,7 +54,8 @@ namespace Tls12Request
                                 {
                                     break;
                                 }
-                                string fuck = Encoding.UTF8.GetString(temp, 0, recv);
+                                char[] chars = new char[recv];
+                                string fuck = new string(chars, 0, decoder.GetChars(temp, 0, recv, chars, 0));
                                 data += fuck;
                             } while (!data.EndsWith("ppdrequest.data.transfer.over"));
 
