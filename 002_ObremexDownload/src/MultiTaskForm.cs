@@ -467,12 +467,14 @@ namespace Obremex.Download
 
         private void btnPause_Click(object sender, EventArgs e)
         {
-            if (btnPause.Text == "暂停")
+            if (!"Pause".Equals(btnPause.Tag))
             {
+                btnPause.Tag = "Pause";
                 btnPause.Text = "恢复";
                 GatherManager.Instance.Pause();
                 return;
             }
+            btnPause.Tag = null;
             btnPause.Text = "暂停";
             GatherManager.Instance.Resume();
         }
@@ -1791,15 +1793,18 @@ namespace Obremex.Download
                 }
 
             }
+            if (Browser1 != null) Browser1.Dispose();
             Browser1 = new IEBrowser(_url1);
             Browser1.Dock = DockStyle.Fill;
             tpTutorial.Controls.Add(Browser1);
 
+            if (Browser2 != null) Browser2.Dispose();
             Browser2 = new IEBrowser(_url2);
             Browser2.Dock = DockStyle.Fill;
             tpBuy.Controls.Add(Browser2);
 
 
+            if (Browser3 != null) Browser3.Dispose();
             Browser3 = new IEBrowser(_url3);
             Browser3.Dock = DockStyle.Fill;
             tpMember.Controls.Add(Browser3);
@@ -1909,7 +1914,8 @@ namespace Obremex.Download
                             String lang = Global.config.getStringValue("CurrentLanguage", "");
                             if (String.IsNullOrEmpty(lang))
                             {
-                                Global.config.setValue("CurrentLanguage", RegexHelper.MatchOnceMultiLine(SettingPattern, "(?<=<DefaultLanguage>).*?(?=</DefaultLanguage>)"), true);
+                                lang = RegexHelper.MatchOnceMultiLine(SettingPattern, "(?<=<DefaultLanguage>).*?(?=</DefaultLanguage>)");
+                                Global.config.setValue("CurrentLanguage", lang, true);
                             }
                             MultiLanguage.load(lang);
                         }
@@ -1935,8 +1941,8 @@ namespace Obremex.Download
                     MatchCollection mc = RegexHelper.MatchMultiLine(respone, "cacheGenerateTime.*?LastVerifyTime");
                     foreach (Match x in mc)
                     {
-                        String Number = RegexHelper.MatchOnceMultiLine(respone, "(?<=\"Number\":\").*?(?=\")");
-                        String Caption = RegexHelper.MatchOnceMultiLine(respone, "(?<=\"Caption\":\").*?(?=\")");
+                        String Number = RegexHelper.MatchOnceMultiLine(x.Value, "(?<=\"Number\":\").*?(?=\")");
+                        String Caption = RegexHelper.MatchOnceMultiLine(x.Value, "(?<=\"Caption\":\").*?(?=\")");
                         ProductEntity.Instance.Rules.Add(new Obremex.Gather.Model.Rule() { Number = Number, Caption = Caption });
                     }
 
@@ -1960,6 +1966,10 @@ namespace Obremex.Download
                                 MessageBox.Show("运行错误，请更新软件，如仍然有错误请联系软件供应商");
                                 break;
                         }
+                    }
+                    else
+                    {
+                        return true;
                     }
                 }
             }
@@ -2335,6 +2345,7 @@ namespace Obremex.Download
             Image image = new Bitmap(rec.Width, rec.Height);
             Graphics g1 = Graphics.FromImage(image);
             g1.CopyFromScreen(this.Left, this.Top, 0, 0, new System.Drawing.Size(this.Width, this.Height));
+            g1.Dispose();
             FeedbackForm f = new FeedbackForm();
             f._img = image;
             f.ShowDialog();
