@@ -68,8 +68,8 @@ namespace Backend.Tests
                 }
                 finally
                 {
-                    Global.config.setValue("MinisizeAsHide", "0", false);
-                    Global.config.setValue("ShowFailReason", "0", false);
+                    Global.config.setValue("MinisizeAsHide", "0", true);
+                    Global.config.setValue("ShowFailReason", "0", true);
                 }
 
             }
