@@ -27,7 +27,7 @@ namespace Renretec.Net.Web
     /// </summary>
     public class DMHttpRequest
     {
-        private bool CheckValidationResult(object sender, X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
+        private bool CheckValidationResult(object sender, X509Certificate certificate, X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
         {
             if (sslPolicyErrors == System.Net.Security.SslPolicyErrors.None)
                 return true;
@@ -185,7 +185,7 @@ namespace Renretec.Net.Web
                     default:
                         // Writing to the inner collection avoids the ArgumentException that
                         // WebHeaderCollection throws when a restricted header is added by name.
-                        SetHeaderValue(hreq.Headers, de.Key.ToString(), de.Value.ToString());
+                        SetHeaderValue(hreq.Headers, k, v);
                         break;
                 }
             }
@@ -226,19 +226,18 @@ namespace Renretec.Net.Web
         {
 
             string html = "";
-            string _url = url;
             HttpWebResponse response = null;
             HttpWebRequest request = null;
             Stream stream = null;
-            Stream stream1 = null;
+            Stream gzipStream = null;
             MemoryStream ms = null;
             try
             {
 
                 // An unknown charset name throws before anything is sent. The general catch
                 // handles it and an empty string is returned.
-                Encoding encod = Encoding.GetEncoding(charset);
-                var uri = new UriBuilder(_url).Uri;
+                Encoding encoding = Encoding.GetEncoding(charset);
+                var uri = new UriBuilder(url).Uri;
                 request = (HttpWebRequest)HttpWebRequest.Create(uri);
 
                 request.Method = "POST";
@@ -267,7 +266,7 @@ namespace Renretec.Net.Web
                 // ContentEncoding is empty when the header is absent.
                 if (response.ContentEncoding.ToLower().Contains("gzip"))
                 {
-                    stream1 = new GZipStream(stream, CompressionMode.Decompress);
+                    gzipStream = new GZipStream(stream, CompressionMode.Decompress);
                 }
 
 
@@ -280,13 +279,13 @@ namespace Renretec.Net.Web
                 // later call on this instance reads nothing.
                 while (!IsAbortRequest)
                 {
-                    if (stream1 != null)
+                    if (gzipStream != null)
                     {
-                        count = stream1.Read(buf, 0, 10240);
+                        count = gzipStream.Read(buf, 0, buf.Length);
                     }
                     else
                     {
-                        count = stream.Read(buf, 0, 10240);
+                        count = stream.Read(buf, 0, buf.Length);
                     }
                     // On the last pass count is 0, so this write adds nothing.
                     ms.Write(buf, 0, count);
@@ -309,7 +308,7 @@ namespace Renretec.Net.Web
                     }
                 }
 
-                html = encod.GetString(ms.ToArray());
+                html = encoding.GetString(ms.ToArray());
 
 
             }
@@ -317,16 +316,16 @@ namespace Renretec.Net.Web
             {
                 // GetResponse also throws WebException for 4xx and 5xx statuses. In that case code
                 // is not updated and an empty string is returned.
-                string strerr = string.Format("{0} - Status:{1} 地址:{2}", e.Message, e.Status.ToString(), _url);
+                string strerr = string.Format("{0} - Status:{1} 地址:{2}", e.Message, e.Status, url);
                 Global.logs.AddDebug(strerr, true);
-                Obremex.CommonLib.App.Global.Tip = e.Message;
+                Global.Tip = e.Message;
                 this.LastestRR.error = e.Message;
             }
             catch (Exception e)
             {
-                string strerr = string.Format("{0} - 地址:{1}", e.Message, _url);
+                string strerr = string.Format("{0} - 地址:{1}", e.Message, url);
                 Global.logs.AddDebug(strerr, true);
-                Obremex.CommonLib.App.Global.Tip = e.Message;
+                Global.Tip = e.Message;
                 this.LastestRR.error = e.Message;
                 // This matches on message text in Chinese or English only. Messages in any other
                 // language leave code unchanged.
@@ -343,10 +342,10 @@ namespace Renretec.Net.Web
             finally
             {
                 if (ms != null) { ms.Close(); }
-                if (stream1 != null)
+                if (gzipStream != null)
                 {
-                    stream1.Close();
-                    stream1.Dispose();
+                    gzipStream.Close();
+                    gzipStream.Dispose();
                 }
 
                 if (stream != null)
@@ -374,13 +373,13 @@ namespace Renretec.Net.Web
         /// <param name="hreq"></param>
         protected void DoProxy(HttpWebRequest hreq)
         {
-            string proxys = Global.config.getValue("ProxyExceptDomain");
-            if (!string.IsNullOrEmpty(proxys))
+            string exceptDomains = Global.config.getValue("ProxyExceptDomain");
+            if (!string.IsNullOrEmpty(exceptDomains))
             {
-                string[] lockeds = proxys.Split(',');
-                foreach (string urlVal in lockeds)
+                string[] domains = exceptDomains.Split(',');
+                foreach (string domain in domains)
                 {
-                    if (hreq.Host.Contains(urlVal))
+                    if (hreq.Host.Contains(domain))
                     {
                         hreq.Proxy = null;
                         return;
@@ -425,16 +424,15 @@ namespace Renretec.Net.Web
         public string getStringData(string url, string charset, string cookie = "")
         {
             string html = "";
-            string _url = url;
             HttpWebResponse response = null;
             HttpWebRequest request = null;
             Stream stream = null;
-            Stream stream1 = null;
+            Stream gzipStream = null;
             MemoryStream ms = null;
             try
             {
-                Encoding encod = Encoding.GetEncoding(charset);
-                var uri = new UriBuilder(_url).Uri;
+                Encoding encoding = Encoding.GetEncoding(charset);
+                var uri = new UriBuilder(url).Uri;
 
                 request = (HttpWebRequest)HttpWebRequest.Create(uri);
                 // Unlike postData, the method comes from _method, so this can also send other
@@ -448,7 +446,7 @@ namespace Renretec.Net.Web
 
                 if (response.ContentEncoding.ToLower().Contains("gzip"))
                 {
-                    stream1 = new GZipStream(stream, CompressionMode.Decompress);
+                    gzipStream = new GZipStream(stream, CompressionMode.Decompress);
                 }
 
 
@@ -458,13 +456,13 @@ namespace Renretec.Net.Web
 
                 while (!IsAbortRequest)
                 {
-                    if (stream1 != null)
+                    if (gzipStream != null)
                     {
-                        count = stream1.Read(buf, 0, 10240);
+                        count = gzipStream.Read(buf, 0, buf.Length);
                     }
                     else
                     {
-                        count = stream.Read(buf, 0, 10240);
+                        count = stream.Read(buf, 0, buf.Length);
                     }
                     ms.Write(buf, 0, count);
 
@@ -483,23 +481,23 @@ namespace Renretec.Net.Web
                     }
                 }
 
-                html = encod.GetString(ms.ToArray());
+                html = encoding.GetString(ms.ToArray());
 
 
             }
             catch (WebException e)
             {
-                string strerr = string.Format("{0} - Status:{1} 地址:{2}", e.Message, e.Status.ToString(), _url);
+                string strerr = string.Format("{0} - Status:{1} 地址:{2}", e.Message, e.Status, url);
                 Global.logs.AddDebug(strerr, true);
-                Obremex.CommonLib.App.Global.Tip = e.Message;
+                Global.Tip = e.Message;
                 LastestRR.error = e.Message;
             }
             catch (Exception e)
             {
 
-                string strerr = string.Format("{0} - 地址:{1}", e.Message, _url);
+                string strerr = string.Format("{0} - 地址:{1}", e.Message, url);
                 Global.logs.AddDebug(strerr, true);
-                Obremex.CommonLib.App.Global.Tip = e.Message;
+                Global.Tip = e.Message;
                 LastestRR.error = e.Message;
                 if (e.Message.Contains("EOF"))
                 {
@@ -514,10 +512,10 @@ namespace Renretec.Net.Web
             {
                 if (ms != null) { ms.Close(); }
 
-                if (stream1 != null)
+                if (gzipStream != null)
                 {
-                    stream1.Close();
-                    stream1.Dispose();
+                    gzipStream.Close();
+                    gzipStream.Dispose();
                 }
 
                 if (stream != null)
