@@ -39,7 +39,6 @@ namespace Tls12Request
 
                             Console.WriteLine("Client connected");
 
-                            NetworkStream NetworkStream = new NetworkStream(clientSocket);
                             string data = "";
                             // One decoder for the whole request keeps a character whose bytes
                             // fall across two chunks whole.
@@ -55,8 +54,7 @@ namespace Tls12Request
                                     break;
                                 }
                                 char[] chars = new char[recv];
-                                string fuck = new string(chars, 0, decoder.GetChars(temp, 0, recv, chars, 0));
-                                data += fuck;
+                                data += new string(chars, 0, decoder.GetChars(temp, 0, recv, chars, 0));
                             } while (!data.EndsWith("ppdrequest.data.transfer.over"));
 
                             
