@@ -137,7 +137,7 @@ namespace Obremex.Gather.Model
             // The lazy ".*?" pairs each begin marker with the nearest end marker. For example,
             // Type "Python" at level 2 gives the pattern "#vip2_begin.*?#vip2_end", and Type
             // "CSharp" or any other type gives "//vip2_begin.*?//vip2_end".
-            string pattern = @prefix + "vip" + vip_level + "_begin.*?" + prefix + "vip" + vip_level + "_end";
+            string pattern = prefix + "vip" + vip_level + "_begin.*?" + prefix + "vip" + vip_level + "_end";
             MatchCollection ms = RegexHelper.MatchSingleLine(code, pattern);
             foreach (Match m in ms)
             {
@@ -265,12 +265,12 @@ namespace Obremex.Gather.Model
                             // all.
                             if (ja != null)
                             {
-                                int detachCount2 = Math.Min(detachCount, ja.Count);
+                                int maxCount = Math.Min(detachCount, ja.Count);
                                 int i = 1;
                                 foreach (JToken jt in ja)
                                 {
                                     ja_new.Add(jt);
-                                    if (i >= detachCount2)
+                                    if (i >= maxCount)
                                     {
                                         break;
                                     }
@@ -298,8 +298,8 @@ namespace Obremex.Gather.Model
                     try
                     {
                         int count = 0;
-                        string pattern2 = mypattern.Replace("count:", "");
-                        string entity_count = RegexHelper.MatchOnceMultiLine(main_content, pattern2);
+                        string countPattern = mypattern.Replace("count:", "");
+                        string entity_count = RegexHelper.MatchOnceMultiLine(main_content, countPattern);
                         // A capture that is not a number leaves count at 0. The result is then
                         // capped by detachCount.
                         int.TryParse(entity_count, out count);
@@ -325,13 +325,12 @@ namespace Obremex.Gather.Model
                     List<string> entity_list = pattern.Match(entity_block);
                     foreach (string one in entity_list)
                     {
-                        string o = one;
                         // Empty matches are dropped so that callers only see real entities.
-                        if (string.IsNullOrEmpty(o))
+                        if (string.IsNullOrEmpty(one))
                         {
                             continue;
                         }
-                        list.Add(o);
+                        list.Add(one);
                     }
                     if (ht.ContainsKey(pattern.Number))
                     {
