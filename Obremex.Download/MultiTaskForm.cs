@@ -241,7 +241,7 @@ namespace Obremex.Download
                     htImages[key] = img;
                 }
             }
-            Rectangle rect = new Rectangle(e.Bounds.Right - cbxTemplate.PreferredHeight - (x_offset), e.Bounds.Top + cbxTemplate.PreferredHeight, cbxTemplate.PreferredHeight, cbxTemplate.PreferredHeight);
+            Rectangle rect = new Rectangle(e.Bounds.Right - cbxTemplate.PreferredHeight - x_offset, e.Bounds.Top + cbxTemplate.PreferredHeight, cbxTemplate.PreferredHeight, cbxTemplate.PreferredHeight);
 
 
             Template tt = cbxTemplate.Items[e.Index] as Template;
@@ -261,7 +261,7 @@ namespace Obremex.Download
             int width = cbxTemplate.ItemHeight;
             int height = cbxTemplate.ItemHeight;
 
-            Rectangle _rect = new Rectangle(e.Bounds.Right - width - 5 - (x_offset), e.Bounds.Top + 3, width, height);
+            Rectangle _rect = new Rectangle(e.Bounds.Right - width - 5 - x_offset, e.Bounds.Top + 3, width, height);
             if (img != null)
             {
                 e.Graphics.DrawImage(img, _rect, new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
@@ -502,7 +502,7 @@ namespace Obremex.Download
                 return;
             }
 
-            DataGridView dgv = (form.c("dgvTask") as DataGridView);
+            DataGridView dgv = form.c("dgvTask") as DataGridView;
             List<object> list = new List<object>();
             Hashtable map = new Hashtable();
             int siteIndex = 0;
@@ -889,7 +889,7 @@ namespace Obremex.Download
                 call_add_template();
                 return;
             }
-            llPrivateSetting.Visible = String.IsNullOrEmpty(t.SettingShowName) ? false : true;
+            llPrivateSetting.Visible = !String.IsNullOrEmpty(t.SettingShowName);
             llPrivateSetting.Text = t.SettingShowName;
 
             lblInput.Text = String.IsNullOrEmpty(t.UserInputText) ? MultiLanguage.GetString("text.starturl", "起始地址") : t.UserInputText;
@@ -899,10 +899,9 @@ namespace Obremex.Download
 
         private void tsmiFeedback_Click(object sender, EventArgs e)
         {
-            string category = "Feedback";
             FeedbackForm f = new FeedbackForm
             {
-                Category = category,
+                Category = "Feedback",
                 Tip = "售后问题请勿在此反馈，参考官网教程或加QQ群",
                 Text = "功能建议",
                 InputTip = "您认为软件在功能上还有哪些需要完善的，请在此录入。\r\n\r\n我们收到后会认真考虑是否加入到开发计划。"
@@ -943,7 +942,7 @@ namespace Obremex.Download
             string name = "";
             if (OEMManager.Instance.isOEM)
             {
-                name = (ProductEntity.Instance.entity as OEMProduct).ProductName;
+                name = ProductEntity.Instance.entity.ProductName;
             }
             else
             {
@@ -951,7 +950,7 @@ namespace Obremex.Download
             }
             this.Text = string.Format("{0} {1} {2}", name, Application.ProductVersion, isTrail);
             notifyIcon1.Visible = false;
-            notifyIcon1.Text = (ProductEntity.Instance.entity as OEMProduct).ProductName;
+            notifyIcon1.Text = ProductEntity.Instance.entity.ProductName;
         }
 
 
@@ -1005,7 +1004,7 @@ namespace Obremex.Download
 
         private void llLogin_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            if (String.IsNullOrEmpty(Obremex.CommonLib.App.Global.Token))
+            if (String.IsNullOrEmpty(Global.Token))
             {
                 Login();
             }
@@ -1018,7 +1017,7 @@ namespace Obremex.Download
                     User.Instance.Logout(Global.Token);
 
                     llLogin.Text = MultiLanguage.GetString(this.Name + ".llLogin", "登录");
-                    Obremex.CommonLib.App.Global.Token = "";
+                    Global.Token = "";
                     update_license();
                     update_template_list(false);
                     setTitle();
@@ -1058,7 +1057,7 @@ namespace Obremex.Download
             String url = "";
             if (OEMManager.Instance.isOEM)
             {
-                url = (ProductEntity.Instance.entity as OEMProduct).UrlBuy;
+                url = ProductEntity.Instance.entity.UrlBuy;
             }
             else
             {
@@ -1081,19 +1080,19 @@ namespace Obremex.Download
 
         private void btnSelectSaveFolder_Click(object sender, EventArgs e)
         {
-            FolderBrowserDialog OpenFileDialog1 = new FolderBrowserDialog();
+            FolderBrowserDialog folderDialog = new FolderBrowserDialog();
             String rsf = Global.config.getValue("ResourceSaveFolder");
             if (rsf.StartsWith("\\")) //相对路径
             {
-                OpenFileDialog1.SelectedPath = Application.StartupPath + rsf;
+                folderDialog.SelectedPath = Application.StartupPath + rsf;
             }
             else
             {
-                OpenFileDialog1.SelectedPath = rsf;
+                folderDialog.SelectedPath = rsf;
             }
-            if (OpenFileDialog1.ShowDialog() == DialogResult.OK)
+            if (folderDialog.ShowDialog() == DialogResult.OK)
             {
-                cbxSaveFolder.Text = OpenFileDialog1.SelectedPath;
+                cbxSaveFolder.Text = folderDialog.SelectedPath;
                 Global.config.setValue("ResourceSaveFolder", cbxSaveFolder.Text, true);
             }
         }
@@ -1160,7 +1159,7 @@ namespace Obremex.Download
         {
             CheckDiskFreeSpace();
             CheckMultiOnline();
-            if (IsForceExit == true)
+            if (IsForceExit)
             {
                 Application.Exit();
             }
@@ -1369,11 +1368,11 @@ namespace Obremex.Download
             String url = "";
             if (OEMManager.Instance.isOEM)
             {
-                url = (ProductEntity.Instance.entity as OEMProduct).UrlWebSite;
+                url = ProductEntity.Instance.entity.UrlWebSite;
             }
             else
             {
-                url = string.Format("{0}", Global.OfficalWebsite);
+                url = Global.OfficalWebsite;
             }
 
             if (String.IsNullOrEmpty(url)) { return; }
@@ -1492,8 +1491,8 @@ namespace Obremex.Download
                 case System.Windows.Forms.Keys.S:
                     if (e.Control && e.Alt)
                     {
-                        OEMSettingForm downloadForm = new OEMSettingForm();
-                        if (downloadForm.ShowDialog() == DialogResult.OK)
+                        OEMSettingForm oemForm = new OEMSettingForm();
+                        if (oemForm.ShowDialog() == DialogResult.OK)
                         {
                             request();
                             update_template_list(false);
@@ -1546,7 +1545,7 @@ namespace Obremex.Download
 
         private void cbxFinishAutoShutDown_CheckedChanged(object sender, EventArgs e)
         {
-            Global.config.setValue("AutoShutDown", (cbxFinishAutoShutDown.Checked ? "1" : "0"), false);
+            Global.config.setValue("AutoShutDown", cbxFinishAutoShutDown.Checked ? "1" : "0", false);
         }
 
 
@@ -1678,13 +1677,13 @@ namespace Obremex.Download
 
         private void update_ui_controls()
         {
-            String af = "";
-            String bf = "";
-            String mf = "";
+            String tutorialUrl = "";
+            String buyUrl = "";
+            String memberUrl = "";
 
-            af = String.Format("{0}/help.htm?Master=/Empty.master&IsShowTitle=0&IsShowDate=0", Global.OfficalWebsite);
-            bf = String.Format("{0}/buy.htm?Master=/Empty.master&IsShowTitle=0&IsShowDate=0", Global.OfficalWebsite);
-            mf = String.Format("{0}/member/default.aspx?u={1}&p={2}", Global.OfficalWebsite, Global.LoginName, Global.Password);
+            tutorialUrl = String.Format("{0}/help.htm?Master=/Empty.master&IsShowTitle=0&IsShowDate=0", Global.OfficalWebsite);
+            buyUrl = String.Format("{0}/buy.htm?Master=/Empty.master&IsShowTitle=0&IsShowDate=0", Global.OfficalWebsite);
+            memberUrl = String.Format("{0}/member/default.aspx?u={1}&p={2}", Global.OfficalWebsite, Global.LoginName, Global.Password);
 
             if (OEMManager.Instance.isOEM)
             {
@@ -1711,12 +1710,12 @@ namespace Obremex.Download
                 String memberPattern = "";
                 String feedbackPattern = "";
 
-                if (!String.IsNullOrEmpty((ProductEntity.Instance.entity as OEMProduct).SettingPattern))
+                if (!String.IsNullOrEmpty(ProductEntity.Instance.entity.SettingPattern))
                 {
-                    tutorialPattern = RegexHelper.MatchOnceMultiLine((ProductEntity.Instance.entity as OEMProduct).SettingPattern, "<tp1.*?</tp1>");
-                    buyPattern = RegexHelper.MatchOnceMultiLine((ProductEntity.Instance.entity as OEMProduct).SettingPattern, "<tp2.*?</tp2>");
-                    memberPattern = RegexHelper.MatchOnceMultiLine((ProductEntity.Instance.entity as OEMProduct).SettingPattern, "<tp3.*?</tp3>");
-                    feedbackPattern = RegexHelper.MatchOnceMultiLine((ProductEntity.Instance.entity as OEMProduct).SettingPattern, "<feedback.*?</feedback>");
+                    tutorialPattern = RegexHelper.MatchOnceMultiLine(ProductEntity.Instance.entity.SettingPattern, "<tp1.*?</tp1>");
+                    buyPattern = RegexHelper.MatchOnceMultiLine(ProductEntity.Instance.entity.SettingPattern, "<tp2.*?</tp2>");
+                    memberPattern = RegexHelper.MatchOnceMultiLine(ProductEntity.Instance.entity.SettingPattern, "<tp3.*?</tp3>");
+                    feedbackPattern = RegexHelper.MatchOnceMultiLine(ProductEntity.Instance.entity.SettingPattern, "<feedback.*?</feedback>");
 
                 }
 
@@ -1776,9 +1775,9 @@ namespace Obremex.Download
                 tsmiCooperation.Visible = true;
                 llSoftwareUpdate.Visible = true;
 
-                _url1 = af;
-                _url2 = bf;
-                _url3 = mf;
+                _url1 = tutorialUrl;
+                _url2 = buyUrl;
+                _url3 = memberUrl;
                 this.tcPanel.TabPages.Remove(this.tpBuy);
 
                 if (!this.tcPanel.TabPages.Contains(this.tpTutorial))
@@ -1844,41 +1843,41 @@ namespace Obremex.Download
 
             List<String> langs = MultiLanguage.getSupportLanguageList();
 
-            this.tsmiLanguage.Visible = langs.Count > 0 ? true : false;
+            this.tsmiLanguage.Visible = langs.Count > 0;
 
             foreach (String lang in langs)
             {
-                String v2 = RegexHelper.MatchOnceMultiLine(lang, ".*?(?=:)");
-                String v3 = RegexHelper.MatchOnceMultiLine(lang, "(?<=:).*");
+                String code = RegexHelper.MatchOnceMultiLine(lang, ".*?(?=:)");
+                String name = RegexHelper.MatchOnceMultiLine(lang, "(?<=:).*");
                 ToolStripItem item = null;
                 foreach (ToolStripItem t in tsmiLanguage.DropDownItems)
                 {
-                    if (t.Text == v3)
+                    if (t.Text == name)
                     {
                         item = t;
                         break;
                     }
                 }
-                ToolStripMenuItem srm = null;
+                ToolStripMenuItem menuItem = null;
                 if (item == null)
                 {
-                    srm = new ToolStripMenuItem(v3, null, tsmiLanguage_Item_Click);
-                    srm.Tag = v2;
-                    tsmiLanguage.DropDownItems.Add(srm);
+                    menuItem = new ToolStripMenuItem(name, null, tsmiLanguage_Item_Click);
+                    menuItem.Tag = code;
+                    tsmiLanguage.DropDownItems.Add(menuItem);
 
                 }
                 else
                 {
-                    srm = item as ToolStripMenuItem;
+                    menuItem = item as ToolStripMenuItem;
                 }
 
-                if (currentLanguage == v2)
+                if (currentLanguage == code)
                 {
-                    srm.Checked = true;
+                    menuItem.Checked = true;
                 }
                 else
                 {
-                    srm.Checked = false;
+                    menuItem.Checked = false;
                 }
 
             }
@@ -1896,17 +1895,17 @@ namespace Obremex.Download
             if (!OEMManager.Instance.isOEM) { return true; }
             String number = String.IsNullOrEmpty(OEMManager.Instance.Number) ? Global.ProductCode : OEMManager.Instance.Number;
             String content = String.Format("BizCode=GetOEMProductInfo&token={0}&ProductCode={1}&OEMNumber={2}&Version={3}", Global.Token, Global.ProductCode, number, "1");
-            string respone = User.Instance.WSCall(false, Global.ProductCode, content, "");
-            if (!String.IsNullOrEmpty(respone))
+            string response = User.Instance.WSCall(false, Global.ProductCode, content, "");
+            if (!String.IsNullOrEmpty(response))
             {
 
 
                 try
                 {
-                    Obremex.Gather.ProductEntity.Instance = Newtonsoft.Json.JsonConvert.DeserializeObject<Obremex.Gather.ProductEntity>(respone);
-                    if (Obremex.Gather.ProductEntity.Instance.entity != null)
+                    ProductEntity.Instance = Newtonsoft.Json.JsonConvert.DeserializeObject<ProductEntity>(response);
+                    if (ProductEntity.Instance.entity != null)
                     {
-                        String SettingPattern = (ProductEntity.Instance.entity as OEMProduct).SettingPattern;
+                        String SettingPattern = ProductEntity.Instance.entity.SettingPattern;
 
                         MultiLanguage.IsEnableMultiLanguage = RegexHelper.HasMatch(SettingPattern, "<IsEnableMultiLanguage>1</IsEnableMultiLanguage>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                         if (MultiLanguage.IsEnableMultiLanguage)
@@ -1931,14 +1930,14 @@ namespace Obremex.Download
                 }
                 catch (Exception ex)
                 {
-                    (ProductEntity.Instance.entity as OEMProduct).ProductName = RegexHelper.MatchOnceMultiLine(respone, "(?<=\"ProductName\":\").*?(?=\")");
-                    (ProductEntity.Instance.entity as OEMProduct).UrlBuy = RegexHelper.MatchOnceMultiLine(respone, "(?<=\"UrlBuy\":\").*?(?=\")");
-                    (ProductEntity.Instance.entity as OEMProduct).UrlWebSite = RegexHelper.MatchOnceMultiLine(respone, "(?<=\"UrlWebSite\":\").*?(?=\")");
-                    (ProductEntity.Instance.entity as OEMProduct).Custom1 = RegexHelper.MatchOnceMultiLine(respone, "(?<=\"Custom1\":\").*?(?=\")");
-                    (ProductEntity.Instance.entity as OEMProduct).Custom2 = RegexHelper.MatchOnceMultiLine(respone, "(?<=\"Custom2\":\").*?(?=\")");
-                    (ProductEntity.Instance.entity as OEMProduct).Custom3 = RegexHelper.MatchOnceMultiLine(respone, "(?<=\"Custom3\":\").*?(?=\")");
+                    ProductEntity.Instance.entity.ProductName = RegexHelper.MatchOnceMultiLine(response, "(?<=\"ProductName\":\").*?(?=\")");
+                    ProductEntity.Instance.entity.UrlBuy = RegexHelper.MatchOnceMultiLine(response, "(?<=\"UrlBuy\":\").*?(?=\")");
+                    ProductEntity.Instance.entity.UrlWebSite = RegexHelper.MatchOnceMultiLine(response, "(?<=\"UrlWebSite\":\").*?(?=\")");
+                    ProductEntity.Instance.entity.Custom1 = RegexHelper.MatchOnceMultiLine(response, "(?<=\"Custom1\":\").*?(?=\")");
+                    ProductEntity.Instance.entity.Custom2 = RegexHelper.MatchOnceMultiLine(response, "(?<=\"Custom2\":\").*?(?=\")");
+                    ProductEntity.Instance.entity.Custom3 = RegexHelper.MatchOnceMultiLine(response, "(?<=\"Custom3\":\").*?(?=\")");
 
-                    MatchCollection mc = RegexHelper.MatchMultiLine(respone, "cacheGenerateTime.*?LastVerifyTime");
+                    MatchCollection mc = RegexHelper.MatchMultiLine(response, "cacheGenerateTime.*?LastVerifyTime");
                     foreach (Match x in mc)
                     {
                         String Number = RegexHelper.MatchOnceMultiLine(x.Value, "(?<=\"Number\":\").*?(?=\")");
@@ -1948,10 +1947,10 @@ namespace Obremex.Download
 
 
 
-                    if (String.IsNullOrEmpty((ProductEntity.Instance.entity as OEMProduct).ProductName))
+                    if (String.IsNullOrEmpty(ProductEntity.Instance.entity.ProductName))
                     {
 
-                        switch (respone)
+                        switch (response)
                         {
                             case "no rules":
                                 break;
@@ -1992,7 +1991,7 @@ namespace Obremex.Download
             {
                 return;
             }
-            Obremex.CommonLib.Net.Cookie.ClearIECookie();
+            Cookie.ClearIECookie();
         }
 
         private void cbxUrl_MouseEnter(object sender, EventArgs e)
@@ -2051,7 +2050,7 @@ namespace Obremex.Download
 
         private void cbxAutoRunDelay_TextChanged(object sender, EventArgs e)
         {
-            Global.config.setValue("AutoRunDelay", (cbxAutoRunDelay.Text), true);
+            Global.config.setValue("AutoRunDelay", cbxAutoRunDelay.Text, true);
         }
 
 
@@ -2156,7 +2155,6 @@ namespace Obremex.Download
 
         public void dgvSite_CellValueNeeded(MultiTaskForm form, DataGridViewCellValueEventArgs e)
         {
-            DataGridView dgvTask = (form.c("dgvTask") as DataGridView);
             List<object> list = new List<object>();
             Hashtable hashtable = new Hashtable();
 
@@ -2214,7 +2212,7 @@ namespace Obremex.Download
                             case SiteStatus.下载完毕:
                                 if (site.Parent.DataPackages.Cells.Count > 0)
                                 {
-                                    value = string.Format(("采集中，已采集{0}条数据"), (site.Parent.DataPackages.CurrentPosition.y - 1));
+                                    value = string.Format("采集中，已采集{0}条数据", site.Parent.DataPackages.CurrentPosition.y - 1);
                                 }
                                 else
                                 {
@@ -2241,7 +2239,7 @@ namespace Obremex.Download
                                 {
                                     if (set.Parent.Parent.DataPackages.Cells.Count > 0)
                                     {
-                                        value = string.Format(("采集中，已采集{0}条数据"), (set.Parent.Parent.DataPackages.CurrentPosition.y - 1));
+                                        value = string.Format("采集中，已采集{0}条数据", set.Parent.Parent.DataPackages.CurrentPosition.y - 1);
                                     }
                                 }
 
@@ -2249,7 +2247,7 @@ namespace Obremex.Download
                             case SetStatus.下载完毕:
                                 if (set.Parent.Parent.DataPackages.Cells.Count > 0)
                                 {
-                                    value = string.Format(("采集中，已采集{0}条数据"), (set.Parent.Parent.DataPackages.CurrentPosition.y - 1));
+                                    value = string.Format("采集中，已采集{0}条数据", set.Parent.Parent.DataPackages.CurrentPosition.y - 1);
                                 }
                                 else
                                 {
@@ -2268,14 +2266,14 @@ namespace Obremex.Download
                     {
                         if (site.Status == SiteStatus.下载完毕 && site.FinishedTime != null)
                         {
-                            value = (site.FinishedTime.Value).ToString("HH:mm:ss");
+                            value = site.FinishedTime.Value.ToString("HH:mm:ss");
                         }
                     }
                     else
                     {
                         if (set.Status == SetStatus.下载完毕 && set.FinishedTime != null)
                         {
-                            value = (set.FinishedTime.Value).ToString("HH:mm:ss");
+                            value = set.FinishedTime.Value.ToString("HH:mm:ss");
                         }
                     }
                     break;
@@ -2340,7 +2338,6 @@ namespace Obremex.Download
         private void btnFeedback_Click(object sender, EventArgs e)
         {
 
-            Point mp = this.PointToScreen(new Point(0, 0));
             Rectangle rec = new Rectangle(0, 0, this.Width, this.Height);
             Image image = new Bitmap(rec.Width, rec.Height);
             Graphics g1 = Graphics.FromImage(image);
