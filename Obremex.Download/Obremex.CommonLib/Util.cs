@@ -86,11 +86,11 @@ namespace Obremex.CommonLib.Util
 
         public static void applay_form(Form form)
         {
-            applay_controls(form.Name, form.Controls);
+            apply_controls(form.Name, form.Controls);
             form.Text = GetString(form.Name + ".Text", form.Text);
         }
 
-        private static void applay_controls(string formName, Control.ControlCollection controls)
+        private static void apply_controls(string formName, Control.ControlCollection controls)
         {
             foreach (Control control in controls)
             {
@@ -98,13 +98,13 @@ namespace Obremex.CommonLib.Util
                 ToolStrip strip = control as ToolStrip;
                 if (strip != null)
                 {
-                    applay_items(formName, strip.Items);
+                    apply_items(formName, strip.Items);
                 }
-                applay_controls(formName, control.Controls);
+                apply_controls(formName, control.Controls);
             }
         }
 
-        private static void applay_items(string formName, ToolStripItemCollection items)
+        private static void apply_items(string formName, ToolStripItemCollection items)
         {
             foreach (ToolStripItem item in items)
             {
@@ -112,7 +112,7 @@ namespace Obremex.CommonLib.Util
                 ToolStripDropDownItem dropDown = item as ToolStripDropDownItem;
                 if (dropDown != null)
                 {
-                    applay_items(formName, dropDown.DropDownItems);
+                    apply_items(formName, dropDown.DropDownItems);
                 }
             }
         }
